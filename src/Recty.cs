@@ -224,7 +224,7 @@ public class Recty : MonoBehaviour {
                 
                 // Clamped so a pattern can't index past Config.colors.
                 colorIndex = Mathf.Clamp(s.colorIndex, 0, Config.colors.Length - 1);
-                type = s.activeEdges == Patterns.EActiveEdges.NONE ? ERectyType.FULL : ERectyType.HALF;
+                type = s.activeEdges == Patterns.EActiveEdges.BOTH ? ERectyType.FULL : ERectyType.HALF;
                 topEdge = s.activeEdges == Patterns.EActiveEdges.TOP ? true : false;
         
 		        step++;
