@@ -75,17 +75,19 @@ namespace Soomla.Store {
         }
     }
 
-    // The store's object in the scene: hands the market's answers to the listeners on its next Update.
+    // The store's object in the scene: hands the market's answers to the listeners a frame later.
     public class StoreEvents : MonoBehaviour {
         public static Action<PurchasableVirtualItem> OnMarketPurchase = delegate { };
         public static Action<PurchasableVirtualItem> OnMarketPurchaseCancelled = delegate { };
         public static Action<bool> OnRestoreTransactionsFinished = delegate { };
         internal static readonly List<Action> answers = new List<Action>();
+        Action[] due = new Action[0];
 
+        // What was asked before this frame is answered on the next.
         void Update() {
-            Action[] due = answers.ToArray();
-            answers.Clear();
             foreach (Action answer in due) answer();
+            due = answers.ToArray();
+            answers.Clear();
         }
     }
 
