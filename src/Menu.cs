@@ -161,6 +161,7 @@ public class Menu : MonoBehaviour {
             break;
         case EAction.MENU:
             if (Game.instance != null) Destroy(Game.instance.gameObject);
+            Time.timeScale = 1f;
             open(EWindow.MAIN);
             break;
         case EAction.BUY:

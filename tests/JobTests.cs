@@ -137,6 +137,7 @@ public class JobTests : Play {
         Scene.run(Scene.FRAME);
         press("menu");
         Assert.Contains("play at", Scene.screen());
+        Assert.Equal(1f, Time.timeScale);
         Assert.Null(Game.instance);
         Assert.Empty(GameObject.FindGameObjectsWithTag("Player"));
     }
@@ -164,8 +165,7 @@ public class JobTests : Play {
     public void AMutedRoundPlaysNoMusic() {
         press("music-on");
         Assert.True(Config.muteMusic);
-        press("music-off");
-        press("music-on");
+        Assert.Contains("music-off at", Scene.screen());
         press("play");
         Scene.run(1f);
 
