@@ -47,7 +47,7 @@ namespace UnityEngine {
             GameObject copy = source.copy(awake);
             copy.name = source.name + "(Clone)";
             if (place != null) place(copy.transform);
-            foreach (MonoBehaviour b in awake) b.send("Awake");
+            foreach (MonoBehaviour b in awake) b.invoke("Awake");
             return original is GameObject ? copy : copy.GetComponent(original.GetType());
         }
 
@@ -93,7 +93,7 @@ namespace UnityEngine {
         public T AddComponent<T>() where T : Component {
             var c = (T)Activator.CreateInstance(typeof(T), true);
             attach(c);
-            if (c is MonoBehaviour b && inScene) b.send("Awake");
+            if (c is MonoBehaviour b && inScene) b.invoke("Awake");
             return c;
         }
 
@@ -199,10 +199,6 @@ namespace UnityEngine {
 
         public void StopAllCoroutines() {
             foreach (Coroutine c in PlayerLoop.coroutines) if (c.owner == this) c.done = true;
-        }
-
-        internal void send(string message, params object[] args) {
-            invoke(message, args);
         }
     }
 

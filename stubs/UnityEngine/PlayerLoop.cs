@@ -36,11 +36,11 @@ namespace UnityEngine {
                 MonoBehaviour b = behaviours[i];
                 if (!b.started && b.gameObject.inScene) {
                     b.started = true;
-                    b.send("Start");
+                    b.invoke("Start");
                 }
             }
             foreach (MonoBehaviour b in behaviours.ToArray()) {
-                if (b.started && b.gameObject.inScene) b.send("Update");
+                if (b.started && b.gameObject.inScene) b.invoke("Update");
             }
 
             foreach (Coroutine c in coroutines.ToArray()) {
@@ -58,7 +58,7 @@ namespace UnityEngine {
 
         public static void ApplicationPause(bool paused) {
             foreach (MonoBehaviour b in behaviours.ToArray()) {
-                if (b.gameObject.inScene) b.send("OnApplicationPause", paused);
+                if (b.gameObject.inScene) b.invoke("OnApplicationPause", paused);
             }
         }
 
@@ -92,7 +92,7 @@ namespace UnityEngine {
             if (go.destroyed) return;
             foreach (Transform child in go.transform.children.ToArray()) destroy(child.gameObject);
             if (go.inScene) {
-                foreach (MonoBehaviour b in go.components.OfType<MonoBehaviour>()) b.send("OnDestroy");
+                foreach (MonoBehaviour b in go.components.OfType<MonoBehaviour>()) b.invoke("OnDestroy");
             }
             go.destroyed = true;
             foreach (Component c in go.components) c.destroyed = true;
