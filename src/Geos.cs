@@ -165,9 +165,7 @@ public class Geos : MonoBehaviour {
         for (int i = 0; i < 4; i++) {
             if (i < corners.Length) {
                 newCorners[i] = corners[i];
-                // Reusing an index above 1 would overrun the two edge slots; this is only reached
-                // while the old arrays are empty or full.
-                newEdges[i] = edges[i];
+                newEdges[i / 2] = edges[i / 2];
             } else {
                 corner = new GameObject("corner" + i);
                 corner.AddComponent<SpriteRenderer>().sprite = sprite;

@@ -211,12 +211,12 @@ public class Recty : MonoBehaviour {
 
 		        Patterns.Step s = pattern[step];
 		        
-		        // NONE advances one corner step and RIGHT goes back one. Any other turn keeps the
-		        // previous rotation. C# % keeps the sign, so the index can become negative; for
+		        // LEFT advances one corner step and RIGHT goes back one. NONE keeps the previous
+		        // rotation. C# % keeps the sign, so the index can become negative; for
 		        // example, 0 turned RIGHT gives -1.
 		        rotation = lastSelectedStep;
 		        
-		        if(s.turn == Patterns.ETurn.NONE) { 
+		        if(s.turn == Patterns.ETurn.LEFT) { 
                     rotation = (rotation + 1) % count;
                 } else if(s.turn == Patterns.ETurn.RIGHT) {
                     rotation = (rotation - 1) % count;

@@ -28,6 +28,38 @@ public class RuleTests : Play {
     }
 
     [Theory]
+    [InlineData(Patterns.ETurn.LEFT, 60f)]
+    [InlineData(Patterns.ETurn.RIGHT, 120f)]
+    [InlineData(Patterns.ETurn.NONE, 0f)]
+    public void APatternTurnsEachBarOneStepOrKeepsItStraight(Patterns.ETurn turn, float degrees) {
+        Config.tutorialStep = 1;
+        Config.initialCorners = 6;
+        press("play");
+        while (bars.Length == 0) Scene.run(Scene.FRAME);
+        var step = new Patterns.Step(0, turn, Patterns.EActiveEdges.BOTH);
+        var statics = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static;
+        typeof(Recty).GetField("pattern", statics).SetValue(null, new[] { step, step });
+        typeof(Recty).GetField("step", statics).SetValue(null, 0);
+        System.Func<float> spawn = () => Scene.zAngle((Object.Instantiate(Game.instance.recty) as Transform).rotation);
+        float first = spawn();
+
+        // The hexagon's bars repeat every 180 degrees.
+        Assert.Equal(degrees, (spawn() - first + 360f) % 180f);
+    }
+
+    [Fact]
+    public void TheShapeTransformsAgainIntoAnother() {
+        Geos geos = Geos.create(4).GetComponent<Geos>();
+        Scene.run(3.5f);
+        geos.Transform(8);
+        Scene.run(3f);
+
+        Assert.False(geos.isTransforming);
+        Assert.Equal(8, geos.cornerCount);
+        Assert.Equal(45f, geos.step);
+    }
+
+    [Theory]
     [InlineData(4, new[] { 4 }, "LEADERBOARD_ID_4")]
     [InlineData(6, new[] { 4, 6 }, "LEADERBOARD_ID_6")]
     [InlineData(8, new[] { 8 }, "LEADERBOARD_ID_8")]
