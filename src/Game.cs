@@ -71,7 +71,7 @@ public class Game : MonoBehaviour {
             if (target == null) updateTarget();
             // Half of 3 / speed seconds, e.g. speed 2 gives 0.75 s; scaled time, so spawning halts
             // while timeScale is 0.
-            yield return new WaitForSeconds(3f / speed / 2f);
+            yield return new WaitForSeconds(Config.RECTY_TTL / speed / 2f);
         }
     }
 
@@ -148,9 +148,9 @@ public class Game : MonoBehaviour {
         float a = Mathf.Abs(zAngle - geo.angle) % 360;
 
         // A HALF bar also matches when rotated 180 degrees; the tolerance is 5 degrees either way.
-        if (r.type == ERectyType.HALF && Mathf.Abs(Mathf.Min(a, 180 - a, 360 - a)) < 5) {
+        if (r.type == ERectyType.HALF && Mathf.Abs(Mathf.Min(a, 180 - a, 360 - a)) < Config.MATCH_RANGE) {
             return true;
-        } else if (Mathf.Abs(Mathf.Min(a, 360 - a)) < 5) {
+        } else if (Mathf.Abs(Mathf.Min(a, 360 - a)) < Config.MATCH_RANGE) {
             return true;
         }
 
@@ -239,7 +239,7 @@ public class Game : MonoBehaviour {
         }
     }
 
-    private void Flash(Color color, float duration = 1) {
+    private void Flash(Color color, float duration = Config.FLASH_DURATION) {
         StartCoroutine(DoFlash(color, duration));
     }
 

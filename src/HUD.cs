@@ -54,7 +54,7 @@ public class HUD : MonoBehaviour {
         
         float t = 0;
         float alpha = 0;
-        float duration = 1.2f;
+        float duration = Config.HUD_POINTS_DURATION;
         
         while(t <= duration) {
         

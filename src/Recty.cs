@@ -71,7 +71,7 @@ public class Recty : MonoBehaviour {
 	    float scale = 0;
 	    // Grows from scale 0 to 1 over 3/speed seconds, so a higher game speed gives less time to
 	    // react.
-	    float duration = 3/Game.instance.speed;
+	    float duration = Config.RECTY_TTL/Game.instance.speed;
 	    
 	    transform.localScale = new Vector3(scale, scale, 1f);
 	    
@@ -107,7 +107,7 @@ public class Recty : MonoBehaviour {
                 float side = Game.instance.getPlayer().sideLength;
                 // Evaluates to half the side plus 16.5. For example, side 100 gives 66.5. It must
                 // match the value used in Awake so the slide starts where the lines were built.
-                float edgeOffset = side * 0.5f + 19f + -15f + 12.5f;
+                float edgeOffset = side * 0.5f + Config.ORB_CONTAINER_SIZE * 0.5f + Config.ORB_HANDLE_OFFSET + Config.ORB_HANDLE_WIDTH * 0.5f;
                 float h = Game.instance.getPlayer().height;
                 
                 foreach(Transform geo in geos) {
@@ -151,9 +151,9 @@ public class Recty : MonoBehaviour {
                     
                     Vector3 lineOffset;
                     if(child.name.Contains("Inner")) {
-                        lineOffset = new Vector3(10 * xSign, 0);
+                        lineOffset = new Vector3(Config.ORB_HANDLE_OFFSET_INNER * xSign, 0);
                     } else {
-                        lineOffset = new Vector3(8 * xSign, 0);
+                        lineOffset = new Vector3(Config.ORB_HANDLE_OFFSET_OUTER * xSign, 0);
                     }
                 
                     // Each start point moves outward by up to 1.5 screen widths. Point 1 is
@@ -285,7 +285,7 @@ public class Recty : MonoBehaviour {
 		Transform[] comp = GetComponentsInChildren<Transform>();
 		
 		float side = g.sideLength;
-		float edgeOffset = side * 0.5f + 19f + -15f + 12.5f;
+		float edgeOffset = side * 0.5f + Config.ORB_CONTAINER_SIZE * 0.5f + Config.ORB_HANDLE_OFFSET + Config.ORB_HANDLE_WIDTH * 0.5f;
 		// The far end sits 100 screen widths out so the lines never visibly end.
 		float edgeLength = Config.screenWidth * 100f;
 		float h = Game.instance.getPlayer().height;
@@ -349,9 +349,9 @@ public class Recty : MonoBehaviour {
             Vector3 lineOffset;
             // Inner lines start 10 units further out, outer lines 8.
             if(child.name.Contains("Inner")) {
-                lineOffset = new Vector3(10 * xSign, 0);
+                lineOffset = new Vector3(Config.ORB_HANDLE_OFFSET_INNER * xSign, 0);
             } else {
-                lineOffset = new Vector3(8 * xSign, 0);
+                lineOffset = new Vector3(Config.ORB_HANDLE_OFFSET_OUTER * xSign, 0);
             }
             
             Vector3 startVector = new Vector3(xSign * edgeOffset, ySign * h * 0.5f);
