@@ -116,10 +116,10 @@ public class Geos : MonoBehaviour {
         if (delay > 0) yield return new WaitForSeconds(delay);
 
         if (edges.Length > 0) {
-            while (t < TRANSFORM_DURATION * EDGE_ALPHA_INACTIVE) {
+            while (t < TRANSFORM_DURATION * 0.25f) {
                 t += Time.deltaTime;
 
-                p = Mathf.Clamp(1 - t / (TRANSFORM_DURATION * EDGE_ALPHA_INACTIVE), 0f, 1f);
+                p = Mathf.Clamp(1 - t / (TRANSFORM_DURATION * 0.25f), 0f, 1f);
 
                 for (int i = 0; i < edges.Length; i++) {
                     Edge edge = edges[i].GetComponent<Edge>();
@@ -141,10 +141,10 @@ public class Geos : MonoBehaviour {
             }
 
             t = 0;
-            while (t < TRANSFORM_DURATION * EDGE_ALPHA_INACTIVE) {
+            while (t < TRANSFORM_DURATION * 0.25f) {
                 t += Time.deltaTime;
 
-                p = Mathf.Clamp(t / (TRANSFORM_DURATION * EDGE_ALPHA_INACTIVE), 0f, 1f);
+                p = Mathf.Clamp(t / (TRANSFORM_DURATION * 0.25f), 0f, 1f);
                 Quaternion q = Quaternion.AngleAxis(p * TRANSFORM_ROTATION, Vector3.forward);
 
                 for (int i = 0; i < corners.Length; i++) {
@@ -266,10 +266,10 @@ public class Geos : MonoBehaviour {
         edges = newEdges;
 
         t = 0;
-        while (t < TRANSFORM_DURATION * EDGE_ALPHA_INACTIVE) {
+        while (t < TRANSFORM_DURATION * 0.25f) {
             t += Time.deltaTime;
 
-            p = Mathf.Clamp(t / (TRANSFORM_DURATION * EDGE_ALPHA_INACTIVE), 0f, 1f);
+            p = Mathf.Clamp(t / (TRANSFORM_DURATION * 0.25f), 0f, 1f);
             Quaternion q = Quaternion.AngleAxis((1-p) * TRANSFORM_ROTATION, Vector3.forward);
 
             for (int i = 0; i < corners.Length; i++) {
@@ -281,10 +281,10 @@ public class Geos : MonoBehaviour {
         }
 
         t = 0f;
-        while (t < TRANSFORM_DURATION * EDGE_ALPHA_INACTIVE) {
+        while (t < TRANSFORM_DURATION * 0.25f) {
             t += Time.deltaTime;
 
-            p = Mathf.Clamp(t / (TRANSFORM_DURATION * EDGE_ALPHA_INACTIVE), 0f, 1f);
+            p = Mathf.Clamp(t / (TRANSFORM_DURATION * 0.25f), 0f, 1f);
 
            for (int i = 0; i < edges.Length; i++) {
                 Edge edgeObj = edges[i].GetComponent<Edge>();
