@@ -138,12 +138,12 @@ public class Game : MonoBehaviour {
         Geos geo = player.GetComponent<Geos>();
 
         float zAngle = 0f;
-        Vector3 _ = Vector3.zero;
+        Vector3 axis = Vector3.zero;
 
         // ToAngleAxis gives a positive angle with a signed axis; multiplying by axis z yields a
         // signed rotation about z.
-        r.gameObject.transform.rotation.ToAngleAxis(out zAngle, out _);
-        zAngle *= _.z;
+        r.gameObject.transform.rotation.ToAngleAxis(out zAngle, out axis);
+        zAngle *= axis.z;
 
         float a = Mathf.Abs(zAngle - geo.angle) % 360;
 

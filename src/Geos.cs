@@ -287,8 +287,8 @@ public class Geos : MonoBehaviour {
             p = Mathf.Clamp(t / (TRANSFORM_DURATION * 0.25f), 0f, 1f);
 
            for (int i = 0; i < edges.Length; i++) {
-                Edge edgeObj = edges[i].GetComponent<Edge>();
-                edgeObj.setAlpha(p * EDGE_ALPHA_ACTIVE);
+                Edge edge = edges[i].GetComponent<Edge>();
+                edge.setAlpha(p * EDGE_ALPHA_ACTIVE);
             }
             
             yield return null;

@@ -30,10 +30,10 @@ public class Recty : MonoBehaviour {
         SpriteRenderer sr;
         LineRenderer lr;
         
-        Color inActive = Config.colors[colorIndex];
-        Color active = new Color(1, 1, 1, alpha);
+        Color innerColor = Config.colors[colorIndex];
+        Color outerColor = new Color(1, 1, 1, alpha);
         
-        inActive = new Color(inActive.r, inActive.g, inActive.b, alpha);
+        innerColor = new Color(innerColor.r, innerColor.g, innerColor.b, alpha);
         
         foreach(Transform t in comp) {
         
@@ -43,7 +43,7 @@ public class Recty : MonoBehaviour {
             
                 sr = subT.gameObject.GetComponent<SpriteRenderer>();
                 if(sr) {
-                    sr.color = active;
+                    sr.color = outerColor;
                 }
             
             }
@@ -52,9 +52,9 @@ public class Recty : MonoBehaviour {
             if(lr) {
                 // Inner lines take the obstacle's colour and all other lines stay white. On a HALF
                 // obstacle the bottom lines are forced white.
-                Color colorItem = t.gameObject.name.Contains("Inner")? inActive : active;
+                Color colorItem = t.gameObject.name.Contains("Inner")? innerColor : outerColor;
                 if(type == ERectyType.HALF && t.gameObject.name.Contains("Bottom")) {
-                    colorItem = active;
+                    colorItem = outerColor;
                 }
                 lr.SetColors(colorItem, colorItem);
                 // Width scales with alpha, so fading in also thickens the lines.
@@ -97,7 +97,7 @@ public class Recty : MonoBehaviour {
             t = 0;
             
             
-            Transform[] geos = GetComponentsInChildren<Transform>();
+            Transform[] parts = GetComponentsInChildren<Transform>();
             
             while(t <= duration) {
             
@@ -110,9 +110,9 @@ public class Recty : MonoBehaviour {
                 float edgeOffset = side * 0.5f + Config.ORB_CONTAINER_SIZE * 0.5f + Config.ORB_HANDLE_OFFSET + Config.ORB_HANDLE_WIDTH * 0.5f;
                 float h = Game.instance.getPlayer().height;
                 
-                foreach(Transform geo in geos) {
+                foreach(Transform part in parts) {
                 
-                    GameObject child = geo.gameObject;
+                    GameObject child = part.gameObject;
                     
                     int xSign;
                     int ySign;
@@ -158,15 +158,15 @@ public class Recty : MonoBehaviour {
                 
                     // Each start point moves outward by up to 1.5 screen widths. Point 1 is
                     // already far off screen, so it is left in place.
-                    Vector3 leftVector = new Vector3(xSign * (edgeOffset + scale * Config.screenWidth * 1.5f), ySign * h * 0.5f);
+                    Vector3 startVector = new Vector3(xSign * (edgeOffset + scale * Config.screenWidth * 1.5f), ySign * h * 0.5f);
                     
-                    lineRenderer.SetPosition(0, leftVector + lineOffset);
+                    lineRenderer.SetPosition(0, startVector + lineOffset);
                     
                     Transform orbTransforms = child.GetComponentInChildren<Transform>();
                     
                     foreach(Transform orbT in orbTransforms) {
                     GameObject orbChild = orbT.gameObject;
-                        orbChild.transform.localPosition = leftVector;
+                        orbChild.transform.localPosition = startVector;
                         
                     }
                 
