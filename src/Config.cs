@@ -106,7 +106,7 @@ public class Config {
     
     public static bool muteMusic {
         // No default is given, so an unset key reads as 0 and music starts unmuted.
-        get {return PlayerPrefs.GetInt("muteMusic") == 1 ? true : false;}
+        get {return PlayerPrefs.GetInt("muteMusic") == 1;}
         set {PlayerPrefs.SetInt ("muteMusic", value ? 1 : 0);}
     }
     

@@ -95,7 +95,7 @@ public class Game : MonoBehaviour {
     public void Start() {
         instance = this;
         // Two fifths of the screen height, halved, capped at 85; e.g. height 300 gives 60.
-        Geos.RADIUS = Mathf.Min((int)((float)Config.screenHeight / 5f * 2f * 0.5f), 85);
+        Geos.RADIUS = Mathf.Min((int)(Config.screenHeight / 5f * 2f * 0.5f), 85);
         
         startTime = Time.time;
         Time.timeScale = 1f;

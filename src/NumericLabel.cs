@@ -119,8 +119,8 @@ public class NumericLabel : MonoBehaviour {
             }
 
             if (i != 0) {
-                // Adds this digit's half width before placing it and, at line 124, the other half
-                // after it, so centres are spaced by spacing plus half of each neighbour's width.
+                // Adds this digit's half width before placing it and the other half after it, so
+                // centres are spaced by spacing plus half of each neighbour's width.
                 letterspacing += sprite.texture.width / 5 * 0.5f;
             }
 

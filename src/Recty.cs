@@ -165,8 +165,7 @@ public class Recty : MonoBehaviour {
                     Transform orbTransforms = child.GetComponentInChildren<Transform>();
                     
                     foreach(Transform orbT in orbTransforms) {
-                    GameObject orbChild = orbT.gameObject;
-                        orbChild.transform.localPosition = startVector;
+                        orbT.localPosition = startVector;
                         
                     }
                 
@@ -225,7 +224,7 @@ public class Recty : MonoBehaviour {
                 // Clamped so a pattern can't index past Config.colors.
                 colorIndex = Mathf.Clamp(s.colorIndex, 0, Config.colors.Length - 1);
                 type = s.activeEdges == Patterns.EActiveEdges.BOTH ? ERectyType.FULL : ERectyType.HALF;
-                topEdge = s.activeEdges == Patterns.EActiveEdges.TOP ? true : false;
+                topEdge = s.activeEdges == Patterns.EActiveEdges.TOP;
         
 		        step++;
 		        // Clearing the pattern lets the next spawn roll the 10% chance again. step is
@@ -366,8 +365,7 @@ public class Recty : MonoBehaviour {
 		        Transform orbTransforms = child.GetComponentInChildren<Transform>();
 		        
 		        foreach(Transform orbT in orbTransforms) {
-		            GameObject orbChild = orbT.gameObject;
-		            orbChild.transform.localPosition = startVector;
+		            orbT.localPosition = startVector;
 		            
 		        }
 		    }
